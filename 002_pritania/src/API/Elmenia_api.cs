@@ -101,7 +101,7 @@ namespace pritania.API
             // GET gets an absolute URL, so the request ignores any BaseAddress.
             var request = GET(GetURI(""));
 
-            Log.WritePOOQLog("1차 인증 대상 URL:" + GetURI(""), false);
+            Log.WriteDALDATECLog("1차 인증 대상 URL:" + GetURI(""), false);
             String result = request.Content.ReadAsStringAsync().Result;
 
             // Any status other than 200, including other 2xx codes, returns null after logging.
@@ -110,7 +110,7 @@ namespace pritania.API
                 return PooqzoneCheckResult.FromJson(result);
             } else
             {
-                Log.WritePOOQLog("1차 인증 실패. statusCode: " + request.StatusCode.ToString(), false);
+                Log.WriteDALDATECLog("1차 인증 실패. statusCode: " + request.StatusCode.ToString(), false);
             }
             return null;
         }
@@ -136,7 +136,7 @@ namespace pritania.API
             // POST reads both Params and Body, so both must be filled before this call.
             var request = POST("/login");
 
-            Log.WritePOOQLog("2차 인증 대상 URL:" + GetURI("/login"), false);
+            Log.WriteDALDATECLog("2차 인증 대상 URL:" + GetURI("/login"), false);
             String result = request.Content.ReadAsStringAsync().Result;
 
             if (request.StatusCode == System.Net.HttpStatusCode.OK)
@@ -145,7 +145,7 @@ namespace pritania.API
             }
             else
             {
-                Log.WritePOOQLog("2차 인증 실패. statusCode: " + request.StatusCode.ToString(), false);
+                Log.WriteDALDATECLog("2차 인증 실패. statusCode: " + request.StatusCode.ToString(), false);
             }
             return null;
         }

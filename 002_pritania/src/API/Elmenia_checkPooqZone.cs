@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
@@ -113,5 +114,23 @@ namespace pritania.API
     public partial class PooqzoneCheckResult
     {
         public static PooqzoneCheckResult FromJson(string json) => JsonConvert.DeserializeObject<PooqzoneCheckResult>(json, Converter.Settings);
+    }
+
+    /// <summary>
+    /// Reads a number sent as a JSON string, e.g. "7", into a long, and writes it back as a string.
+    /// </summary>
+    internal class ParseStringConverter : JsonConverter
+    {
+        public override bool CanConvert(Type t) => t == typeof(long);
+
+        public override object ReadJson(JsonReader reader, Type t, object existingValue, JsonSerializer serializer)
+        {
+            return long.Parse(serializer.Deserialize<string>(reader));
+        }
+
+        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+        {
+            serializer.Serialize(writer, value.ToString());
+        }
     }
 }

@@ -4,6 +4,17 @@ using Newtonsoft.Json;
 
 namespace pritania.API
 {
+    public partial class LauncherBannerData
+    {
+        [JsonProperty("result")]
+        public LauncherBannerDataResult Result { get; set; }
+    }
+
+    public partial class LauncherBannerData
+    {
+        public static LauncherBannerData FromJson(string json) => JsonConvert.DeserializeObject<LauncherBannerData>(json, Converter.Settings);
+    }
+
     public partial class LauncherBannerDataResult
     {
         /// <summary>

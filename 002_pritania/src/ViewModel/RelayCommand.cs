@@ -1,0 +1,28 @@
+using System;
+using System.Windows.Input;
+
+namespace pritania.ViewModel
+{
+    /// <summary>
+    /// Runs its action on Execute; it can always execute.
+    /// </summary>
+    public class RelayCommand : ICommand
+    {
+        private readonly Action _execute;
+
+        public RelayCommand(Action execute)
+        {
+            _execute = execute;
+        }
+
+        public event EventHandler CanExecuteChanged
+        {
+            add { }
+            remove { }
+        }
+
+        public bool CanExecute(object parameter) => true;
+
+        public void Execute(object parameter) => _execute();
+    }
+}
