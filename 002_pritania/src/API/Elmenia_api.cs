@@ -10,7 +10,7 @@ namespace pritania.API
 {
     public class Api
     {
-        private const String BaseURL = "https://apis.streaming.example";
+        public static String BaseURL = "https://apis.streaming.example";
 
         public Api(String basePath)
         {
