@@ -38,13 +38,13 @@ namespace updater
             {
                 string path = @"C:\wavveon\pritania.exe";
 
-                FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(path);
+                FileVersionInfo fileVersionInfo = File.Exists(path) ? FileVersionInfo.GetVersionInfo(path) : null;
 
                 WriteDALDATECLog("(정보)파일경로 = "+path, true);
-                WriteDALDATECLog("(정보)로컬 버전:"+fileVersionInfo.FileVersion, true);
+                WriteDALDATECLog("(정보)로컬 버전:"+fileVersionInfo?.FileVersion, true);
                 WriteDALDATECLog("(정보)서버 버전:" + args.CurrentVersion.ToString(), true);
 
-                if (shouldUpdated(fileVersionInfo.FileVersion.ToString(), args.CurrentVersion.ToString()) == false)
+                if (shouldUpdated(fileVersionInfo?.FileVersion ?? "0", args.CurrentVersion.ToString()) == false)
                 {
                     WriteDALDATECLog("(정보)최신버전입니다.", true);
                 }
@@ -63,8 +63,9 @@ namespace updater
                             process.Start();
                             WriteDALDATECLog("(정보)프로그램 실행합니다. file = " + process.StartInfo.WorkingDirectory + "\\"+ process.StartInfo.FileName+ ".exe", true) ;
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            WriteDALDATECLog(ex.ToString(), true);
                         }
                     }
                 }
@@ -105,6 +106,7 @@ namespace updater
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -120,6 +122,12 @@ namespace updater
                     Path = System.IO.Path.GetFullPath(@"C:\wavveon\" + entry.FullName);
 
                     if (!Path.StartsWith(baseDir, StringComparison.OrdinalIgnoreCase))
+                    {
+                        continue;
+                    }
+
+                    Directory.CreateDirectory(System.IO.Path.GetDirectoryName(Path));
+                    if (entry.Name.Length == 0)
                     {
                         continue;
                     }
