@@ -18,6 +18,8 @@ namespace pritania.Tests
             "\"isPlayycomic\":\"Y\",\"isplayymovie\":\"N\",\"count\":1," +
             "\"list\":[{\"OrderNumber\":\"7\",\"ImageUrl\":\"http://img.example/1.png\"}]}";
 
+        private static readonly string LogFile = @"C:\wavveon\DALDATECLog\" + DateTime.Now.ToString("yyyyMMdd") + "_daldatec.txt";
+
         public LauncherTests()
         {
             // Log writes here without creating the folder; on Linux the path is one file name.
@@ -67,8 +69,7 @@ namespace pritania.Tests
             Assert.Equal("Y", AppData.IsPlayycomic);
             Assert.Equal("N", AppData.IsPlayymovie);
             Assert.Equal(7, PooqzoneCheckResult.FromJson(VenueJson).List[0].OrderNumber);
-            var log = @"C:\wavveon\DALDATECLog\" + DateTime.Now.ToString("yyyyMMdd") + "_daldatec.txt";
-            Assert.Contains("1차 인증 완료", File.ReadAllText(log));
+            Assert.Contains("1차 인증 완료", File.ReadAllText(LogFile));
 
             Serve(500, "{}", () => isPooqzone = new MainController().IsPooqzone());
 
@@ -106,6 +107,7 @@ namespace pritania.Tests
                                 "\"event_list\":[{{\"type\":\"on-navigation\",\"url\":\"www.example/{0}\"}}]}}";
             var json = "{\"band\":{\"celllist\":[" + string.Format(cell, 1) + "," + string.Format(cell, 2) + "]}}";
             BigBannerResult result = null;
+            File.Delete(LogFile);
             var request = Serve(200, json, () => result = new CarouselController().FetchBigBanners("c1", Constants.PooqzoneType));
 
             Assert.StartsWith("/es/uiservice/banner/multi/bigbanner?", request.Item1);
@@ -116,6 +118,9 @@ namespace pritania.Tests
             Assert.Equal("img.example/tx2.png", second.Image.Landscape.Text);
             Assert.Equal("on-navigation", second.Events[0].Type);
             Assert.Equal("www.example/2", second.Events[0].URL);
+            var log = File.ReadAllText(LogFile);
+            Assert.Contains("&credential=****&", log);
+            Assert.DoesNotContain("c1", log);
 
             Serve(404, "{}", () => result = new CarouselController().FetchBigBanners("c1", Constants.PooqzoneType));
 

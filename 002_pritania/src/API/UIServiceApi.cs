@@ -38,7 +38,7 @@ namespace pritania.API
             try
             {
                 var uri = GetURI("/banner/multi/bigbanner");
-                Log.WriteDALDATECLog("서버 요청:" + uri, false);
+                Log.WriteDALDATECLog("서버 요청:" + uri.Replace("credential=" + credential, "credential=****"), false);
                 var response = GET(uri);
                 // The body is read synchronously with .Result, blocking the calling UI thread
                 // until it arrives.

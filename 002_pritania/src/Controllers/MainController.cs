@@ -66,7 +66,7 @@ namespace pritania.Controllers
                 var loginResult = pooqzoneApi.GetCredential(pooqzoneId);
                 var result = loginResult != null;
 
-                AppData.Credential = loginResult == null ? "none" : loginResult.Credential;
+                AppData.Credential = loginResult?.Credential ?? "none";
                 AppData.Uno = result == true ? loginResult.Uno : "";
 
                 if (result == true)

@@ -55,9 +55,8 @@ namespace pritania.Controls
             {
                 result = controller.FetchBigBanners(AppData.Credential, Constants.PooqzoneType);
                 Log.WriteDALDATECLog("서버 배너 결과:" + JsonConvert.SerializeObject(result), false);
-                // If the fetch returned null or has no cell list, this throws; the empty catch
-                // below swallows it, the arrays stay null and Loaded returns early with no
-                // banners.
+                // If the fetch returned null or has no cell list, this throws; the catch below
+                // logs it, the arrays stay null and Loaded returns early with no banners.
                 var length = result.Band.CellList.Length;
 
                 Log.WriteDALDATECLog("서버 배너 목록갯수:" + length, false);
@@ -134,10 +133,9 @@ namespace pritania.Controls
                     }
 
 
-                    // First() throws when a cell has no "on-navigation" event; that aborts the
-                    // whole loop into the empty catch, leaving later entries empty.
-                    _bannerLinks[i] = result.Band.CellList[i].Events.Where(e => e.Type == "on-navigation")?.First()
-                        .URL;
+                    // A cell with no "on-navigation" event leaves its link null.
+                    _bannerLinks[i] = result.Band.CellList[i].Events?.Where(e => e.Type == "on-navigation").FirstOrDefault()
+                        ?.URL;
                 }
 
                 // The array is created with exactly this length, so the first branch is never
@@ -151,8 +149,9 @@ namespace pritania.Controls
                     Log.WriteDALDATECLog("배너 다운로드가 완료되었습니다.", false);
                 }
             }
-            catch (Exception)
+            catch (Exception exception)
             {
+                Log.WriteDALDATECLog("배너 다운로드를 실패하였습니다. " + exception.Message, false);
             }
 
 
@@ -391,20 +390,23 @@ namespace pritania.Controls
         {
             try
             {
+                // A banner without a link opens nothing.
+                if (URL == null) return;
+
                 if (!URL.Contains("://"))
                     URL = "https://" + URL;
 
                 if (useRedirection)
                 {
                     URL = "https://member.streaming-service.example/zone/autocheck?uno=" + AppData.Uno + "&credential=" +
-                          AppData.Credential + "&targetUrl=" + URL + "&isPlayycomic=" + AppData.IsPlayycomic +
+                          AppData.Credential + "&targetUrl=" + Uri.EscapeDataString(URL) + "&isPlayycomic=" + AppData.IsPlayycomic +
                           "&agencyname=" + AppData.AgencyName + "&pooqzonetype=" + Constants.PooqzoneType + "&isPlayymovie=" + AppData.IsPlayymovie;
                 }
 
                 // The whole URL is passed as one quoted argument; embedded quotes become %22 so
                 // they cannot end the quoting.
                 Process.Start("chrome.exe", "\"" + URL.Replace("\"", "%22") + "\"");
-                Log.WriteDALDATECLog("OPEN: " + URL, false);
+                Log.WriteDALDATECLog("OPEN: " + URL.Replace("credential=" + AppData.Credential, "credential=****"), false);
             }
             catch (Win32Exception ex)
             {

@@ -47,16 +47,16 @@ namespace pritania.ViewModel
 
         private void OpenURLWithChrome(string URL, string clickedName, bool useRedirection = false)
         {
-            // Outside an authorised venue the URL opens directly, with no logging, redirection or
-            // Chrome-missing handling.
-            if (!Utils.AppData.isPooqzone)
-            {
-                Process.Start("chrome.exe", "\"" + URL.Replace("\"", "%22") + "\"");
-                return;
-            }
-            
             try
             {
+                // Outside an authorised venue the URL opens directly, with no logging or
+                // redirection.
+                if (!Utils.AppData.isPooqzone)
+                {
+                    Process.Start("chrome.exe", "\"" + URL.Replace("\"", "%22") + "\"");
+                    return;
+                }
+
                 if (useRedirection)
                 {
                     // Same sign-in wrapper as the carousel, carrying uno, credential and venue
@@ -67,7 +67,7 @@ namespace pritania.ViewModel
                 }
                 
                 Log.WriteDALDATECLog(clickedName + " 클릭", false);
-                Log.WriteDALDATECLog("OPEN:" + URL, false);
+                Log.WriteDALDATECLog("OPEN:" + URL.Replace("credential=" + AppData.Credential, "credential=****"), false);
                 
                 Process.Start("chrome.exe", "\"" + URL.Replace("\"", "%22") + "\"");
             }
