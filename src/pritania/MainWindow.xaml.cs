@@ -12,7 +12,7 @@ namespace pritania
             AppData.isPooqzone = controller.IsPooqzone();
             if (AppData.isPooqzone)
             {
-                controller.RequestCredential(AppData.PoolzoneId);
+                controller.RequestCredential(AppData.PooqzoneId);
             }
             else
             {

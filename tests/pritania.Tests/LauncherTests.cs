@@ -64,7 +64,7 @@ namespace pritania.Tests
             Assert.True(isPooqzone);
             Assert.Equal("/pooqzone?apikey=YOUR_API_KEY&credential=none&device=pc&partner=pooq&pooqzone=none" +
                          "&region=kor&drm=wm&targetage=auto", request.Item1);
-            Assert.Equal("z1", AppData.PoolzoneId);
+            Assert.Equal("z1", AppData.PooqzoneId);
             Assert.Equal("Agency", AppData.AgencyName);
             Assert.Equal("Y", AppData.IsPlayycomic);
             Assert.Equal("N", AppData.IsPlayymovie);
@@ -74,7 +74,7 @@ namespace pritania.Tests
             Serve(500, "{}", () => isPooqzone = new MainController().IsPooqzone());
 
             Assert.False(isPooqzone);
-            Assert.Equal("", AppData.PoolzoneId);
+            Assert.Equal("", AppData.PooqzoneId);
             Assert.Equal("", AppData.AgencyName);
             Assert.Equal("", AppData.IsPlayycomic);
             Assert.Equal("", AppData.IsPlayymovie);

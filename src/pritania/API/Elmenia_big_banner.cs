@@ -39,14 +39,14 @@ namespace pritania.API
     public partial class BigBannerImage
     {
         [JsonProperty("landscape")]
-        public BitBannerImageUrl Landscape { get; set; }
+        public BigBannerImageUrl Landscape { get; set; }
 
         [JsonProperty("portrait")]
-        public BitBannerImageUrl Portrait { get; set; }
+        public BigBannerImageUrl Portrait { get; set; }
 
     }
 
-    public partial class BitBannerImageUrl
+    public partial class BigBannerImageUrl
     {
         [JsonProperty("background")]
         public string Background { get; set; }

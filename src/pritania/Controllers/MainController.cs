@@ -24,7 +24,7 @@ namespace pritania.Controllers
                 var result = pooqzoneApi.CheckPooqzone();
                 var isPooqzone = result != null;
                 
-                Utils.AppData.PoolzoneId = result == null ? "" : result.Pooqzoneid;
+                Utils.AppData.PooqzoneId = result == null ? "" : result.Pooqzoneid;
                 Utils.AppData.AgencyName = isPooqzone == true ? result.Agencyname : "";
                 Utils.AppData.IsPlayycomic = isPooqzone == true ? result.IsPlayycomic : "";
                 Utils.AppData.IsPlayymovie = isPooqzone == true ? result.IsPlayymovie : "";

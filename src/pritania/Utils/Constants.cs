@@ -23,7 +23,7 @@ namespace pritania.Utils
     /// </summary>
     class AppData
     {
-        public static string PoolzoneId { get; set; }
+        public static string PooqzoneId { get; set; }
         public static bool isPooqzone { get; set; }
         public static string Credential { get; set; }
         public static string AgencyName { get; set; }
