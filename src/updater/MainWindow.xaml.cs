@@ -56,7 +56,7 @@ namespace updater
                         {
                             downloadFile(args);
                             killApp("pritania");
-                            upZipFile("C:\\wavveon\\pritania.zip");
+                            unZipFile("C:\\wavveon\\pritania.zip");
                             Process process = new Process();
                             process.StartInfo.FileName = "pritania";
                             process.StartInfo.WorkingDirectory = @"C:\wavveon";
@@ -110,7 +110,7 @@ namespace updater
             }
         }
 
-        private void upZipFile(string zipName)
+        private void unZipFile(string zipName)
         {
             string Path;
             string baseDir = System.IO.Path.GetFullPath(@"C:\wavveon\");
